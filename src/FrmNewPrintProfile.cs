@@ -13,13 +13,10 @@ namespace PrjPrinter
     using System.Data.SqlClient;
     using System.Linq;
 
-    using PrjPrinter.Resources;
     using GarreDor.Common;
 
     using Calleria.PrintDesign;
-    using Calleria.PrintExportToPdf;
     using Calleria.PrintExport;
-    using Calleria.GENERALLEGER;
     using GarreDor;
     using System.Xml.Linq;
     using System.Runtime.InteropServices;
