@@ -673,6 +673,40 @@ namespace PrjPrinter
 
 
 
+        /// <summary>
+        /// Gives a field its unselected colour by type. The ParentID test comes before the line
+        /// types, so a child line gets LightSkyBlue. A Box keeps its own colour.
+        /// </summary>
+        private void SetFieldColor(PrnLabel Lbl)
+        {
+            if (Lbl.FieldType == "Label")
+            {
+                Lbl.BackColor = Color.LightBlue;
+            }
+            else if (Lbl.FieldType == "Summary")
+            {
+                Lbl.BackColor = Color.LightYellow;
+            }
+            else if (Lbl.ParentID > 0)
+            {
+                Lbl.BackColor = Color.LightSkyBlue;
+            }
+            else if (Lbl.FieldType == "Horizontal Line")
+            {
+                Lbl.BackColor = Color.FromArgb(255, 0, 0, 0);
+                Lbl.ForeColor = Color.FromArgb(255, 0, 0, 0);
+            }
+            else if (Lbl.FieldType == "Vertical Line")
+            {
+                Lbl.BackColor = Color.FromArgb(255, 0, 0, 0);
+                Lbl.ForeColor = Color.FromArgb(255, 0, 0, 0);
+            }
+            else if (Lbl.FieldType != "Box")
+            {
+                Lbl.BackColor = Color.White;
+            }
+        }
+
         private void FrmNewPrintProfile_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Escape)
@@ -684,39 +718,11 @@ namespace PrjPrinter
                 TSBRight.Enabled = false;
                 TSBTop.Enabled = false ;
                 TSBBottom.Enabled = false ;
-                // Restores each field's unselected colour by type before clearing the selection.
-                // The ParentID test comes before the line types, so a child line gets
-                // LightSkyBlue.
                 for (int i = 0, loopTo = _Labels.Length; i < loopTo; i++)
                 {
                     if (_Labels[i] != null)
                     {
-                        if (_Labels[i].FieldType == "Label")
-                        {
-                            _Labels[i].BackColor = Color.LightBlue;
-                        }
-                        else if (_Labels[i].FieldType == "Summary")
-                        {
-                            _Labels[i].BackColor = Color.LightYellow;
-                        }
-                        else if (_Labels[i].ParentID > 0)
-                        {
-                            _Labels[i].BackColor = Color.LightSkyBlue;
-                        }
-                        else if (_Labels[i].FieldType == "Horizontal Line")
-                        {
-                            _Labels[i].BackColor = Color.FromArgb(255, 0, 0, 0);
-                            _Labels[i].ForeColor = Color.FromArgb(255, 0, 0, 0);
-                        }
-                        else if (_Labels[i].FieldType == "Vertical Line")
-                        {
-                            _Labels[i].BackColor = Color.FromArgb(255, 0, 0, 0);
-                            _Labels[i].ForeColor = Color.FromArgb(255, 0, 0, 0);
-                        }
-                        else
-                        {
-                            _Labels[i].BackColor = Color.White;
-                        }
+                        SetFieldColor(_Labels[i]);
                         _Labels[i] = null;
                     }
                 }
@@ -852,22 +858,7 @@ namespace PrjPrinter
                 {
                     if (_Labels[i] != null)
                     {
-                        if (_Labels[i].FieldType == "Label")
-                        {
-                            _Labels[i].BackColor = Color.LightBlue;
-                        }
-                        else if (_Labels[i].FieldType == "Summary")
-                        {
-                            _Labels[i].BackColor = Color.LightYellow;
-                        }
-                        else if (_Labels[i].ParentID > 0)
-                        {
-                            _Labels[i].BackColor = Color.LightSkyBlue;
-                        }
-                        else
-                        {
-                            _Labels[i].BackColor = Color.White;
-                        }
+                        SetFieldColor(_Labels[i]);
                         _Labels[i] = null;
                     }
                 }
