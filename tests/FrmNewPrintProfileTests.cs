@@ -131,7 +131,7 @@ namespace PrjPrinter.Tests
                 F.Fire("pictureBox1_Click");
                 PrnLabel Label = F.Place("Text", 2);
                 Assert.Equal(Color.LightBlue, Label.BackColor);
-                F.Call("ctrlToMove_MouseDown", Label, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(Label);
                 F.Key(Keys.Control | Keys.C);
                 F.Key(Keys.Control | Keys.V);
                 Assert.Equal(new[] { "Qty", "Text", "Text" }, F.Fields().OrderBy(Lbl => Lbl.ID).Select(Lbl => Lbl.Text));
@@ -167,7 +167,7 @@ namespace PrjPrinter.Tests
             using (FrmNewPrintProfile F = Ui.SavedProfile())
             {
                 PrnLabel First = F.Place("ItemName", 2), Second = F.Place("Qty", 2);
-                F.Call("ctrlToMove_MouseDown", First, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(First);
                 F.Call("FrmNewPrintProfile_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Right));
                 Assert.Equal(10, Convert.ToInt32(Ui.Stored(First)["PPD_Left"]));
                 F.Call("FrmNewPrintProfile_KeyUp", null, new KeyEventArgs(Keys.ControlKey));
@@ -191,7 +191,7 @@ namespace PrjPrinter.Tests
             using (FrmNewPrintProfile F = Ui.SavedProfile())
             {
                 PrnLabel Bottom = F.Place("BillNo");
-                F.Call("ctrlToMove_MouseDown", Bottom, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(Bottom);
                 F.Key(Keys.Control | Keys.Down);
                 Assert.Equal(10, Bottom.Top);
 
@@ -212,9 +212,9 @@ namespace PrjPrinter.Tests
             using (FrmNewPrintProfile F = Ui.SavedProfile())
             {
                 PrnLabel Horizontal = F.Place("Horizontal Line", 2), Vertical = F.Place("Vertical Line", 2);
-                F.Call("ctrlToMove_MouseDown", Horizontal, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(Horizontal);
                 F.Call("FrmNewPrintProfile_KeyDown", null, new KeyEventArgs(Keys.Alt | Keys.Right));
-                F.Call("ctrlToMove_MouseDown", Vertical, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(Vertical);
                 F.Call("FrmNewPrintProfile_KeyDown", null, new KeyEventArgs(Keys.Alt | Keys.Down));
                 F.Call("FrmNewPrintProfile_KeyUp", null, new KeyEventArgs(Keys.Menu));
                 Assert.Equal(new[] { 101, 51 }, new[] { Horizontal.Width, Convert.ToInt32(Ui.Stored(Vertical)["PPD_Height"]) });
@@ -227,7 +227,7 @@ namespace PrjPrinter.Tests
             using (FrmNewPrintProfile F = Ui.SavedProfile())
             {
                 objectsWithChild(F, out PrnLabel Parent, out PrnLabel Child);
-                F.Call("ctrlToMove_MouseDown", Parent, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                F.ClickField(Parent);
                 F.Key(Keys.Shift | Keys.Delete);
                 Assert.Empty(F.Fields());
                 Assert.Null(Ui.Stored(Child));

@@ -27,6 +27,15 @@ namespace PrjPrinter.Tests
         public static void Fire(this FrmNewPrintProfile F, string Handler, object Sender = null) => F.Call(Handler, Sender, EventArgs.Empty);
 
         /// <summary>
+        /// Clicks the field on the page: pressed and released.
+        /// </summary>
+        public static void ClickField(this FrmNewPrintProfile F, PrnLabel Lbl)
+        {
+            F.Call("ctrlToMove_MouseDown", Lbl, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            F.Call("ctrlToMove_MouseUp", Lbl, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        }
+
+        /// <summary>
         /// Presses the keys, then lets go of every modifier.
         /// </summary>
         public static void Key(this FrmNewPrintProfile F, Keys Keys)
