@@ -80,7 +80,7 @@ namespace Calleria.PrintDesign
         /// </summary>
         public void GetPrintHeaderData(int IntProfileID)
         {
-            DataRow Row = new DatabaseUtil().GetDataTable("select * from Prnt_Header where PPH_ProfileID=@ID", new NpgsqlParameter("ID", IntProfileID)).Rows[0];
+            DataRow Row = new PrintData().GetDSPrnHeader(IntProfileID).Tables[0].Rows[0];
             foreach (PropertyInfo Prop in GetType().GetProperties())
             {
                 Prop.SetValue(this, Convert.ChangeType(Row[Column(Prop)], Prop.PropertyType));
