@@ -49,20 +49,16 @@ namespace PrjPrinter
             }
            
             // When StrPPH_ProfileFor is empty the prompt is skipped. Answering No aborts the whole
-            // save with nothing written.
+            // save with nothing written; on Yes the old type's fields are removed only once every
+            // check below has passed.
+            bool BlnRemoveFields = false;
             if (ObjPrntSave.StrPPH_ProfileFor != "" && ObjPrntSave.StrPPH_ProfileFor != CmbProfileFor.SelectedValue.ToString())
             {
 
                 DialogResult DRes = MessageBox.Show("Do you want to Change Profile For....? If yes, field to be removed.", "Profile Mapping", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
                 if (DRes== DialogResult.Yes)
                 {
-                    DataTable DtMD = objprint.GetColumnName(0, 0, ObjPrntSave.StrPPH_ProfileFor);
-                    DataTable DtD = objprint.GetColumnName(0, 0, CmbProfileFor.SelectedValue.ToString());
-                    objprint.ProfileMisMatchColumnRemove(IntProfileID, DtMD, DtD);
-
-                    DtMD = objprint.GetColumnName(1, 0, ObjPrntSave.StrPPH_ProfileFor);
-                    DtD = objprint.GetColumnName(1, 0, CmbProfileFor.SelectedValue.ToString());
-                    objprint.ProfileMisMatchColumnRemove(IntProfileID, DtMD, DtD);
+                    BlnRemoveFields = true;
                 }
                 else
                 {
@@ -72,7 +68,6 @@ namespace PrjPrinter
             }
 
             ObjPrntSave.StrPPH_ProfileName = TxtprofileName.Text;
-            ObjPrntSave.StrPPH_ProfileFor = CmbProfileFor.SelectedValue.ToString();
             if (CboOrderby.SelectedValue != null)
             {
                ObjPrntSave.StrPPH_OrderName = CboOrderby.SelectedValue.ToString();
@@ -89,7 +84,6 @@ namespace PrjPrinter
             {
                 ObjPrntSave.StrPPH_GroupbyName = "";
             }
-            strPrintFor = ObjPrntSave.StrPPH_ProfileFor.ToString();
             // textboxchk turns an empty box into "0" so it parses. Any other non-numeric text
             // makes float.Parse or int.Parse throw, and nothing here catches it. Parsing follows
             // the current culture's number format.
@@ -162,9 +156,22 @@ namespace PrjPrinter
                 return;
             }
       
-            // Reached only after every check above has passed.
+            // Reached only after every check above has passed. The old type stays in
+            // StrPPH_ProfileFor until here, so a refused save asks again on the next try.
+            if (BlnRemoveFields)
+            {
+                DataTable DtMD = objprint.GetColumnName(0, 0, ObjPrntSave.StrPPH_ProfileFor);
+                DataTable DtD = objprint.GetColumnName(0, 0, CmbProfileFor.SelectedValue.ToString());
+                objprint.ProfileMisMatchColumnRemove(IntProfileID, DtMD, DtD);
+
+                DtMD = objprint.GetColumnName(1, 0, ObjPrntSave.StrPPH_ProfileFor);
+                DtD = objprint.GetColumnName(1, 0, CmbProfileFor.SelectedValue.ToString());
+                objprint.ProfileMisMatchColumnRemove(IntProfileID, DtMD, DtD);
+            }
+            ObjPrntSave.StrPPH_ProfileFor = CmbProfileFor.SelectedValue.ToString();
+            strPrintFor = ObjPrntSave.StrPPH_ProfileFor.ToString();
             ObjPrntSave.SavePrintHeaderData();
-            tbllabprofilename.Text = CmbProfileFor.Text.ToString() + " : (" + IntProfileID + ") " + TxtprofileName.Text;
+            tbllabprofilename.Text = CmbProfileFor.Text.ToString() + " : (" + ObjPrntSave.IntPPH_ProfileID + ") " + TxtprofileName.Text;
 
             try
             {
@@ -475,7 +482,7 @@ namespace PrjPrinter
         }
         private void editProfileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ShowDialog();
+            SubWindows("Profile");
         }
 
         private void removeToolStripMenuItem_Click(object sender, EventArgs e)
@@ -527,6 +534,7 @@ namespace PrjPrinter
                     byte[] binaryData = new byte[file.Length];
 
                     file.Read(binaryData, 0, Convert.ToInt32(file.Length));
+                    file.Close();
 
                     SelControl.BKimage = binaryData;
                     MemoryStream memoryStream = new MemoryStream(binaryData);

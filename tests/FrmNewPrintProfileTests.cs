@@ -88,6 +88,8 @@ namespace PrjPrinter.Tests
                 F.Fire("BtnEdit_Click");
                 Assert.True(F.Get<PictureBox>("PicMain").Enabled);
                 Assert.Single(Directory.GetFiles("../Export/PrintProfile", Id + "_Edit_Me_??????????????.xml"));
+                F.Fire("editProfileToolStripMenuItem_Click");
+                Assert.True(F.Get<Panel>("PnlProfile").Visible);
             }
         }
 
@@ -113,6 +115,10 @@ namespace PrjPrinter.Tests
             {
                 PrnLabel Customer = F.Place("CustomerName"), BillNo = F.Place("BillNo");
                 F.Get<ComboBox>("CmbProfileFor").SelectedValue = "P";
+                F.Sizes(280);
+                Assert.Equal(2, Ui.Answer(DialogResult.Yes, () => F.Fire("Cmdsave_Click")));
+                Assert.NotNull(Ui.Stored(Customer));
+                F.Sizes(270);
                 Ui.Answer(DialogResult.Yes, () => F.Fire("Cmdsave_Click"));
                 Assert.Null(Ui.Stored(Customer));
                 Assert.NotNull(Ui.Stored(BillNo));
