@@ -616,9 +616,9 @@ namespace PrjPrinter
                             dd.ObjCurrent = null;
                             int Cou=-1;
                             // The reference search keeps each field at most once in _Labels.
-                            for (int i = 0, loopTo = _Labels.Length; i < loopTo; i++)
+                            for (int i = 0; i < _Labels.Length; i++)
                             {
-                                if ((object)_Labels[i] == Sel )
+                                if (_Labels[i] == Sel)
                                 {
                                     Cou = i;
                                     break;
@@ -726,7 +726,7 @@ namespace PrjPrinter
                 TSBRight.Enabled = false;
                 TSBTop.Enabled = false ;
                 TSBBottom.Enabled = false ;
-                for (int i = 0, loopTo = _Labels.Length; i < loopTo; i++)
+                for (int i = 0; i < _Labels.Length; i++)
                 {
                     if (_Labels[i] != null)
                     {
@@ -862,7 +862,7 @@ namespace PrjPrinter
             else if (e.Control && e.KeyCode == Keys.A)
             {
                 dd.ObjCurrent = null;
-                for (int i = 0, loopTo = _Labels.Length; i < loopTo; i++)
+                for (int i = 0; i < _Labels.Length; i++)
                 {
                     if (_Labels[i] != null)
                     {
@@ -895,7 +895,7 @@ namespace PrjPrinter
                 Keys kk = Keys.Left;
                 // isSaved changes only for Ctrl+arrow keys. Other keys pass through the loop
                 // without moving anything.
-                for (int i = 0, loopTo1 = cou; i < loopTo1; i++)
+                for (int i = 0; i < cou; i++)
                 {
                     kk = e.KeyCode;
                     if (_Labels[i] != null)
@@ -927,7 +927,7 @@ namespace PrjPrinter
                             // labels moved right with the third failing, labels 0 and 1 each get
                             // SectionValidate(-1), label 2 is left as SectionValidate left it, and
                             // the method returns before the grid and handles are refreshed.
-                            for (int j = 0, loopTo2 = i; j < loopTo2; j++)
+                            for (int j = 0; j < i; j++)
                                 {
                                     if (e.Control && kk == Keys.Right)
                                     {
@@ -973,7 +973,7 @@ namespace PrjPrinter
             }
             else if (cou > 0 && e.Alt == false && e.Control == false)
             {
-                for (int i = 0, loopTo = cou; i < loopTo; i++)
+                for (int i = 0; i < cou; i++)
                 {
                     if (_Labels[i] != null)
                     {
