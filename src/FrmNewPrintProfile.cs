@@ -169,15 +169,15 @@ namespace PrjPrinter
                 objprint.ProfileMisMatchColumnRemove(IntProfileID, DtMD, DtD);
             }
             ObjPrntSave.StrPPH_ProfileFor = CmbProfileFor.SelectedValue.ToString();
-            strPrintFor = ObjPrntSave.StrPPH_ProfileFor.ToString();
+            strPrintFor = ObjPrntSave.StrPPH_ProfileFor;
             ObjPrntSave.SavePrintHeaderData();
-            tbllabprofilename.Text = CmbProfileFor.Text.ToString() + " : (" + ObjPrntSave.IntPPH_ProfileID + ") " + TxtprofileName.Text;
+            tbllabprofilename.Text = CmbProfileFor.Text + " : (" + ObjPrntSave.IntPPH_ProfileID + ") " + TxtprofileName.Text;
 
             try
             {
                 // The comparison below relies on the leading space. The "STATUS :" prefix is added
                 // only after it.
-                TSSStatus.Text = ObjPrntSave.IntPPH_Active.ToString() == "0" ? " Inactive" : " Active"; ;
+                TSSStatus.Text = ObjPrntSave.IntPPH_Active.ToString() == "0" ? " Inactive" : " Active";
                 if (TSSStatus.Text == " Active")
                 {
                     TSSStatus.ForeColor = Color.Green;
@@ -216,7 +216,7 @@ namespace PrjPrinter
         private void CmdView_Click(object sender, EventArgs e)
         {
             strPrintFor = cmdViewProfileFor.SelectedValue.ToString();
-            tbllabprofilename.Text = cmdViewProfileFor.Text.ToString() + " :(" + CmbProfile.SelectedValue.ToString() + ") " + CmbProfile.Text.ToString();
+            tbllabprofilename.Text = cmdViewProfileFor.Text + " :(" + CmbProfile.SelectedValue.ToString() + ") " + CmbProfile.Text;
             try
             {
                 // With no selected row, the status update is skipped. Any exception here is
@@ -259,7 +259,6 @@ namespace PrjPrinter
             
             try
             {
-                Directory.GetCurrentDirectory();
                 // The folder is resolved relative to the current working directory and created
                 // when missing.
                 string StrpPath = Path.Combine(Environment.CurrentDirectory, @"../Export/PrintProfile");
@@ -358,7 +357,7 @@ namespace PrjPrinter
                     DialogResult DR = folderBrowserDialog1.ShowDialog();
                     // SelectedPath is read even when the dialog is cancelled, but the file is
                     // written only after OK.
-                    Strpath = folderBrowserDialog1.SelectedPath.ToString();
+                    Strpath = folderBrowserDialog1.SelectedPath;
                     if (DR == DialogResult.OK)
                     {
                         IsExport = true;
@@ -402,9 +401,9 @@ namespace PrjPrinter
                         StrFullPath = Strfolder + "//" + StrfName + ".xml";
                     }
                     // An existing file with the same name is replaced.
-                    if (File.Exists(StrFullPath.ToString()))
+                    if (File.Exists(StrFullPath))
                     {
-                        File.Delete(StrFullPath.ToString());
+                        File.Delete(StrFullPath);
                     }
                     DsHeader.WriteXml(StrFullPath);
 
@@ -469,7 +468,7 @@ namespace PrjPrinter
                 if (CmbPrinterType.SelectedIndex == 1)
                 {
                     ChkwinPrint.Enabled = true;
-                    chkmanualspace.Enabled  = ChkwinPrint.Checked == true ? false : true ;
+                    chkmanualspace.Enabled  = !ChkwinPrint.Checked;
                 }
                 else
                 {
@@ -827,7 +826,7 @@ namespace PrjPrinter
                 }
                 // Shift+Delete removes the current field from both the data store and the page.
                 // When QryID is above 0, its child fields go too.
-                if (e.Shift && (e.Shift && e.KeyCode == Keys.Delete))
+                if (e.Shift && e.KeyCode == Keys.Delete)
                 {
 
                     if (dd.ObjCurrent.QryID > 0)
@@ -1009,7 +1008,7 @@ namespace PrjPrinter
             // sender must be a TextBox; anything else gives null and the next line throws. The "0"
             // is written back into the box, so the user sees it.
             TextBox TB = sender as TextBox;
-            if (string.IsNullOrEmpty(TB.Text)) TB.Text = 0.ToString ();
+            if (string.IsNullOrEmpty(TB.Text)) TB.Text = "0";
             return TB;
         }
 
