@@ -138,18 +138,17 @@ namespace PrjPrinter
             ObjPrntSave.StrPPH_Copydesc  = TxtCopyDesc.Text ;
             ObjPrntSave.IntPPH_Scape  = 0;
 
-            float TotFields = 0;
             // The five section heights must add up to the paper height within the AllowDiffht
             // tolerance. Example: 10 + 20 + 200 + 20 + 10 = 260 against a paper height of 270
             // gives 10, so saving needs a tolerance of at least 10. Math.Abs makes sections taller
             // than the paper fail the same way.
-            TotFields = ObjPrntSave.DblPPH_PaperHeader + ObjPrntSave.DblPPH_PageHeader + ObjPrntSave.DblPPH_PageDetail + ObjPrntSave.DblPPH_PageFooter + ObjPrntSave.DblPPH_PaperFooter;
+            float TotSectionHeight = ObjPrntSave.DblPPH_PaperHeader + ObjPrntSave.DblPPH_PageHeader + ObjPrntSave.DblPPH_PageDetail + ObjPrntSave.DblPPH_PageFooter + ObjPrntSave.DblPPH_PaperFooter;
 
-            float PaperHeight = Math.Abs(ObjPrntSave.DblPPH_PaperHeight - TotFields);
+            float HeightDifference = Math.Abs(ObjPrntSave.DblPPH_PaperHeight - TotSectionHeight);
             // Tolerance comes from the optid column of the Options row named AllowDiffht. A NULL
             // optid becomes 0 through ISNULL, which then requires an exact match.
             float AllowDiffht = CommonUtil.ConvertTofloat(new DatabaseUtil().GetValue("Select ISNULL(optid,0) from Options where  optname='AllowDiffht'",0).ToString());
-            if (PaperHeight > AllowDiffht)
+            if (HeightDifference > AllowDiffht)
             {
                 MessageBox.Show("Paper Height and Session Height mismatch...");
                 txtpaperHeight.Focus();
@@ -266,12 +265,11 @@ namespace PrjPrinter
                 {
                     Directory.CreateDirectory(StrpPath);
                 }
-                string StrName = "";
                 // The name is "<id>_<profile name>_" plus a 14-digit
                 // day-month-year-hour-minute-second stamp. Spaces become underscores and "/" is
                 // dropped; other characters pass through. Example: id 12 named "Sales Bill/A"
                 // gives "12_Sales_BillA_" followed by the stamp.
-                StrName = CmbProfile.SelectedValue.ToString() + "_" + CmbProfile.Text.Replace(' ', '_').Replace(@"/", "") + "_" + DateTime.Now.ToString("ddMMyyyyHHmmss");
+                string StrName = CmbProfile.SelectedValue.ToString() + "_" + CmbProfile.Text.Replace(' ', '_').Replace(@"/", "") + "_" + DateTime.Now.ToString("ddMMyyyyHHmmss");
 
                 // A snapshot of the profile is written before editing is unlocked. Passing a path
                 // and name skips the export prompt and the success message. If anything throws,
@@ -320,12 +318,10 @@ namespace PrjPrinter
                 DialogResult DRes = MessageBox.Show("Do you want to Export Yes =  Local System, No = Online Server....?", "Profile Export", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
                 if (DRes == DialogResult.No)
                 {
-                    DataSet DsHeader = new DataSet();
-                    DataSet DsDetails = new DataSet();
-                    DsHeader = objprint.GetDSPrnHeader(profileid);
+                    DataSet DsHeader = objprint.GetDSPrnHeader(profileid);
                     DsHeader.Tables[0].TableName = "Prnt_Header";
 
-                    DsDetails = objprint.GetDSPrnDetails(profileid);
+                    DataSet DsDetails = objprint.GetDSPrnDetails(profileid);
                     DsDetails.Tables[0].TableName = "Prnt_Details";
 
                     // The tables are renamed before Merge because DataSet.Merge combines tables
@@ -378,27 +374,24 @@ namespace PrjPrinter
             {
                 if (Strpath != "")
                 {
-                    DataSet DsHeader = new DataSet();
-                    DataSet DsDetails = new DataSet();
-                    DsHeader = objprint.GetDSPrnHeader(profileid);
+                    DataSet DsHeader = objprint.GetDSPrnHeader(profileid);
                     DsHeader.Tables[0].TableName = "Prnt_Header";
 
-                    DsDetails = objprint.GetDSPrnDetails(profileid);
+                    DataSet DsDetails = objprint.GetDSPrnDetails(profileid);
                     DsDetails.Tables[0].TableName = "Prnt_Details";
 
                     DsHeader.Merge(DsDetails);
 
                     string StrFullPath;
-                    string Strfolder = Strpath;
                     // Without an explicit file name, the combo text is used as the file name as it
                     // stands.
                     if (string.IsNullOrEmpty(StrfName))
                     {
-                        StrFullPath = Strfolder + "//" + this.CmbProfile.Text + ".xml";
+                        StrFullPath = Strpath + "//" + this.CmbProfile.Text + ".xml";
                     }
                     else
                     {
-                        StrFullPath = Strfolder + "//" + StrfName + ".xml";
+                        StrFullPath = Strpath + "//" + StrfName + ".xml";
                     }
                     // An existing file with the same name is replaced.
                     if (File.Exists(StrFullPath))
@@ -891,12 +884,10 @@ namespace PrjPrinter
                 bool isSaved = true;
                 this.ActiveControl = null;
 
-                Keys kk = Keys.Left;
                 // isSaved changes only for Ctrl+arrow keys. Other keys pass through the loop
                 // without moving anything.
                 for (int i = 0; i < cou; i++)
                 {
-                    kk = e.KeyCode;
                     if (_Labels[i] != null)
                     {
 
@@ -922,26 +913,26 @@ namespace PrjPrinter
                         {
                             MessageBox.Show("Unable to move.. Section validate faild..");
                             // If one label fails to move, the labels before it are moved back one
-                            // step the opposite way, using the key kept in kk. Example: three
+                            // step the opposite way, using the key pressed. Example: three
                             // labels moved right with the third failing, labels 0 and 1 each get
                             // SectionValidate(-1), label 2 is left as SectionValidate left it, and
                             // the method returns before the grid and handles are refreshed.
                             for (int j = 0; j < i; j++)
                                 {
-                                    if (e.Control && kk == Keys.Right)
+                                    if (e.Control && e.KeyCode == Keys.Right)
                                     {
                                         isSaved = SectionValidate(_Labels[j], -1);
 
                                     }
-                                    else if (e.Control && kk == Keys.Left)
+                                    else if (e.Control && e.KeyCode == Keys.Left)
                                     {
                                         isSaved = SectionValidate(_Labels[j], 1);
                                     }
-                                    else if (e.Control && kk == Keys.Down)
+                                    else if (e.Control && e.KeyCode == Keys.Down)
                                     {
                                         isSaved = SectionValidate(_Labels[j], 0, -1);
                                     }
-                                    else if (e.Control && kk == Keys.Up)
+                                    else if (e.Control && e.KeyCode == Keys.Up)
                                     {
                                         isSaved = SectionValidate(_Labels[j], 0, 1);
                                     }
